@@ -1,0 +1,13 @@
+namespace DataBaseLib
+{
+    public enum BonusType
+    {
+        None,
+        Eye,
+        Area,
+        Fill,
+        Blast,
+        Life,
+        Money
+    }
+}

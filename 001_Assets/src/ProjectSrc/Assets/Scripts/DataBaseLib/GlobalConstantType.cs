@@ -1,0 +1,7 @@
+namespace DataBaseLib
+{
+    public enum GlobalConstantType
+    {
+        DarkFonByDefault = 1,
+    }
+}

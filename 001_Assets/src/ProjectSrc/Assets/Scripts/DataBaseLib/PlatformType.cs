@@ -1,0 +1,8 @@
+namespace DataBaseLib
+{
+    public enum PlatformType
+    {
+        Bigfish = 1,
+        Ios = 2,
+    }
+}

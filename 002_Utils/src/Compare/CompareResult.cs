@@ -1,0 +1,10 @@
+namespace Utils
+{
+    public enum CompareResult
+    {
+        Less,
+        Equal,
+        Greater,
+        Undef,
+    }
+}

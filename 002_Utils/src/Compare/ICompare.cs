@@ -1,0 +1,7 @@
+namespace Utils
+{
+    public interface ICompare<T>
+    {
+        CompareResult Compare(T other);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Utils
+{
+    public interface IGetValue<T>
+    {
+        T Get();
+    }
+}

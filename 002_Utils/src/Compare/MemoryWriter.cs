@@ -1,0 +1,6 @@
+using System.IO;
+
+namespace Utils
+{
+	public delegate void MemoryWriter(BinaryWriter memoryStream);
+}

@@ -1,0 +1,8 @@
+namespace Utils
+{
+    public struct ValueHistory<T>
+    {
+        public T Value;
+        public float Elapse;
+    }
+}

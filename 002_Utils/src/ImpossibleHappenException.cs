@@ -1,0 +1,6 @@
+using System;
+
+namespace Utils
+{
+	public class ImpossibleHappenException : Exception {}
+}

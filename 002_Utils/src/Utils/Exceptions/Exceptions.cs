@@ -1,0 +1,11 @@
+using System;
+
+namespace Utils
+{
+public class NotActualException : Exception
+{
+public NotActualException()
+{
+}
+}
+}
