@@ -4,6 +4,10 @@ using System.Collections.Generic;
 namespace Utils
 {
 	public static partial class CellCoordHelper {
+		public static int GetRoundIndex(int index) {
+			return Helper.Mod(index, 6);
+		}
+
 		public static T GetDirection<T>(this T cellCoord, int direction) where T: ICellCoord<T> {
 			switch (direction) {
 				case 0: return cellCoord.Create(cellCoord.GetColumn(), cellCoord.GetRow() + 1);

@@ -7,7 +7,6 @@ namespace Utils {
         bool IsLess(T other);
     }
 
-    public enum CompareResult { Less, Equal, Greater }
 	public interface ICompare<in TOther> {
 		CompareResult Compare(TOther other);
 	}

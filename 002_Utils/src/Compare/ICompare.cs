@@ -1,7 +1,0 @@
-namespace Utils
-{
-    public interface ICompare<T>
-    {
-        CompareResult Compare(T other);
-    }
-}

@@ -1,7 +1,0 @@
-namespace Utils
-{
-    public interface IGetValue<T>
-    {
-        T Get();
-    }
-}
