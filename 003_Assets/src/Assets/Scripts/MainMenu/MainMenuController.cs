@@ -204,9 +204,9 @@ namespace GameLogic
 
 		private IEnumerable<string> DefaultPlayerName()
 		{
-			yield return StateMachineData.GetLocalizedText(LocalizedTextType.def_profile);
+			yield return StateMachineData.GetLocalizedText(LocalizedTextType.ProfileDefaultPlayerName);
 			foreach (var i in Utils.Helper.TraverseInteger(1)) {
-				yield return StateMachineData.GetLocalizedText(LocalizedTextType.def_profile) + Utils.Helper.Digit2(i);
+				yield return StateMachineData.GetLocalizedText(LocalizedTextType.ProfileDefaultPlayerName) + Utils.Helper.Digit2(i);
 			}
 			throw new Utils.ImpossibleHappenException();
 		}
@@ -276,7 +276,7 @@ namespace GameLogic
 
 		public void OnCloseButtonClick()
 		{
-			StateMachine.ShowDialoguePanel(StateMachineData.GetLocalizedText(LocalizedTextType.dialog_close_game), Application.Quit);
+			StateMachine.ShowDialoguePanel(StateMachineData.GetLocalizedText(LocalizedTextType.DialoguePanelQuitApplication), Application.Quit);
 		}
 
 		#endregion
@@ -402,7 +402,7 @@ namespace GameLogic
 
 		public void OnProfileRemoveButtonClick()
 		{
-			StateMachine.ShowDialoguePanel(StateMachineData.GetLocalizedText(LocalizedTextType.dialog_profile_remove), OnProfileRemoveConfirm);
+			StateMachine.ShowDialoguePanel(StateMachineData.GetLocalizedText(LocalizedTextType.DialoguePanelRemoveProfile), OnProfileRemoveConfirm);
 		}
 
 		private void OnProfileRemoveConfirm()

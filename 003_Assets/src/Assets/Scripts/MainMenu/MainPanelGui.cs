@@ -19,11 +19,11 @@ namespace GameLogic
 		private MainPanelGui(IStateMachineShowTooltipPanel stateMachine, GameObject gameObject)
 			: base(gameObject)
 		{
-			ProfileButton = new TooltipAnimButtonGui(LocalizedTextType.button_tooltip_main_menu_profile, stateMachine, GetChild("ProfileButton"));
-			StoreButton = new TooltipAnimButtonGui(LocalizedTextType.button_tooltip_main_menu_store, stateMachine, GetChild("StoreButton"));
-			PlayButton = new TooltipAnimButtonGui(LocalizedTextType.button_tooltip_main_menu_play, stateMachine, GetChild("PlayButton"));
-			HelpButton = new TooltipAnimButtonGui(LocalizedTextType.button_tooltip_main_menu_help, stateMachine, GetChild("HelpButton"));
-			SettingsButton = new TooltipAnimButtonGui(LocalizedTextType.button_tooltip_main_menu_settings, stateMachine, GetChild("SettingsButton"));
+			ProfileButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipProfileButton, stateMachine, GetChild("ProfileButton"));
+			StoreButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipStoreButton, stateMachine, GetChild("StoreButton"));
+			PlayButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipPlayButton, stateMachine, GetChild("PlayButton"));
+			HelpButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipHelpButton, stateMachine, GetChild("HelpButton"));
+			SettingsButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipSettingsButton, stateMachine, GetChild("SettingsButton"));
 
 			AttentionIcon = new ImageGui(StoreButton.GetChild("AttentionIcon"));
 		}
@@ -36,11 +36,11 @@ namespace GameLogic
 
 		public void SetListener(IListener listener)
 		{
-			ProfileButton.SetClickAction(() => listener.OnProfileButtonClick(), SoundType.Button);
-			StoreButton.SetClickAction(() => listener.OnStoreButtonClick(), SoundType.Button);
-			PlayButton.SetClickAction(() => listener.OnPlayButtonClick(), SoundType.Button);
-			HelpButton.SetClickAction(() => listener.OnHelpButtonClick(), SoundType.Button);
-			SettingsButton.SetClickAction(() => listener.OnSettingsButtonClick(), SoundType.Button);
+			ProfileButton.SetClickAction(() => listener.OnProfileButtonClick(), SoundType.Click1);
+			StoreButton.SetClickAction(() => listener.OnStoreButtonClick(), SoundType.Click1);
+			PlayButton.SetClickAction(() => listener.OnPlayButtonClick(), SoundType.Click1);
+			HelpButton.SetClickAction(() => listener.OnHelpButtonClick(), SoundType.Click1);
+			SettingsButton.SetClickAction(() => listener.OnSettingsButtonClick(), SoundType.Click1);
 		}
 
 		public void OnUpdate(float elapse)

@@ -54,21 +54,21 @@ namespace GameLogic
             SoundManager = SoundManager.Instance;
             ResourceReferenceManager = resourceReferenceManager;
 
-            OkButton = new TooltipAnimButtonGui(LocalizedTextType.Ok, stateMachine, GetChild("OkButton"));
+            OkButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipCloseWindow, stateMachine, GetChild("OkButton"));
             SoundSliderGui = new SliderGui(SliderMinValue, SliderMaxValue, SliderController.SliderControllerType.Horisontal, GetChild("SoundSlider"));
             MusicSliderGui = new SliderGui(SliderMinValue, SliderMaxValue, SliderController.SliderControllerType.Horisontal, GetChild("MusicSlider"));
             SoundCaption = new TextGui(GetChild("SoundCaption"));
             MusicCaption = new TextGui(GetChild("MusicCaption"));
-            FullscreenCheckbox = new CheckboxGui(GetChild("FullscreenCheckbox"), localizer, LocalizedTextType.Fullscreen);
-            CustomCursorCheckbox = new CheckboxGui(GetChild("CustomCursorCheckbox"), localizer, LocalizedTextType.CustomCursor);
-            DarkThemeCheckbox = new CheckboxGui(GetChild("DarkThemeCheckbox"), localizer, LocalizedTextType.DarkTheme);
+            FullscreenCheckbox = new CheckboxGui(GetChild("FullscreenCheckbox"), localizer, LocalizedTextType.SettingsMenuFullscreen);
+            CustomCursorCheckbox = new CheckboxGui(GetChild("CustomCursorCheckbox"), localizer, LocalizedTextType.SettingsMenuCustomCursor);
+            DarkThemeCheckbox = new CheckboxGui(GetChild("DarkThemeCheckbox"), localizer, LocalizedTextType.SettingsDarkTheme);
             CaptionFrame = new GameObjectGui(GetChild("CaptionFrame"));
             Caption = new TextGui(CaptionFrame.GetChild("Caption"));
-            DifficultyButton = new TooltipAnimButtonGui(LocalizedTextType.SettingsDifficultyTitle, stateMachine, GetChild("DifficultyButton"));
-            InstructionButton = new TooltipAnimButtonGui(LocalizedTextType.Instruction, stateMachine, GetChild("InstructionButton"));
-            SkipButton = new TooltipAnimButtonGui(LocalizedTextType.SkipTutorial, stateMachine, GetChild("SkipButton"));
-            MainMenuButton = new TooltipAnimButtonGui(LocalizedTextType.ToMainMenu, stateMachine, GetChild("MainMenuButton"));
-            BackButton = new TooltipAnimButtonGui(LocalizedTextType.Ok, stateMachine, GetChild("BackButton"));
+            DifficultyButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipDifficulty, stateMachine, GetChild("DifficultyButton"));
+            InstructionButton = new TooltipAnimButtonGui(LocalizedTextType.SettingsInstruction, stateMachine, GetChild("InstructionButton"));
+            SkipButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipSettingsSkip, stateMachine, GetChild("SkipButton"));
+            MainMenuButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipMainMenu, stateMachine, GetChild("MainMenuButton"));
+            BackButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipCloseWindow, stateMachine, GetChild("BackButton"));
 
             LanguageButton = new AnimButtonGui(GetChild("LanguageButton"));
             CrystalButton = new AnimButtonGui(GetChild("CrystalButton"));
@@ -98,15 +98,15 @@ namespace GameLogic
 
         public void RefreshLocalization()
         {
-            Caption.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsCaption));
+            Caption.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuCaption));
             DifficultyButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsDifficulty));
             InstructionButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsInstruction));
-            SkipButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsSkipTutorial));
-            MainMenuButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsToMainMenu));
-            BackButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.Back));
+            SkipButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsSkip));
+            MainMenuButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsMainMenu));
+            BackButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsBack));
 
-            RenderHelper.SetTextFitWidth(SoundCaption, Localizer.GetLocalizedText(LocalizedTextType.Sound), 80);
-            RenderHelper.SetTextFitWidth(MusicCaption, Localizer.GetLocalizedText(LocalizedTextType.Music), 80);
+            RenderHelper.SetTextFitWidth(SoundCaption, Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuSoundVolume), 80);
+            RenderHelper.SetTextFitWidth(MusicCaption, Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuMusicVolume), 80);
             FullscreenCheckbox.RefreshLocalization();
             CustomCursorCheckbox.RefreshLocalization();
             DarkThemeCheckbox.RefreshLocalization();
@@ -205,7 +205,7 @@ namespace GameLogic
         {
             if (Sound == null)
             {
-                Sound = SoundManager.Play(SoundType.WindowSettings);
+                Sound = SoundManager.Play(SoundType.SoundSettings);
             }
         }
 

@@ -62,8 +62,8 @@ namespace GameLogic
                 }
             }
 
-            DarkThemeCheckbox = new CheckboxGui(GetChild("DarkThemeCheckbox"), localizer, LocalizedTextType.DarkTheme);
-            OkButton = new TooltipAnimButtonGui(LocalizedTextType.Ok, stateMachine, GetChild("OkButton"));
+            DarkThemeCheckbox = new CheckboxGui(GetChild("DarkThemeCheckbox"), localizer, LocalizedTextType.SettingsDarkTheme);
+            OkButton = new TooltipAnimButtonGui(LocalizedTextType.TooltipCloseWindow, stateMachine, GetChild("OkButton"));
         }
 
         public static ThemePanelGui Find(ResourceReferenceManager resourceReferenceManager, IStateMachineShowTooltipPanel stateMachine,
