@@ -63,7 +63,7 @@ namespace GameLogic
         {
             foreach (var audioSource in GameObject.GetComponents<AudioSource>())
             {
-                if (audioSource != Music)
+                if (audioSource != Music && audioSource.isPlaying)
                     audioSource.volume = volume;
             }
         }
