@@ -54,9 +54,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            var component = new T { gameObject = this, name = name };
-            Components.Add(component);
-            return component;
+            return (T) Add(new T());
         }
 
         public T GetComponent<T>()
@@ -64,11 +62,15 @@ namespace UnityEngine
             var found = GetComponents<T>().FirstOrDefault();
             if (found != null || typeof(T).IsAbstract)
                 return found;
-            var component = (Component) Activator.CreateInstance(typeof(T));
+            return (T) (object) Add((Component) Activator.CreateInstance(typeof(T)));
+        }
+
+        private Component Add(Component component)
+        {
             component.gameObject = this;
             component.name = name;
             Components.Add(component);
-            return (T) (object) component;
+            return component;
         }
 
         public T[] GetComponents<T>()
