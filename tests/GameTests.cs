@@ -262,8 +262,11 @@ namespace Tests
         [Fact]
         public void CheatAndDevtesterButtons()
         {
+            var shown = Show(Start("gui Complete all levels", "gui Reset current profile"));
+            Assert.Contains(NameInput + " input=\"Player\"", shown);
+
             var host = StartWithProfile("Ann");
-            var shown = Show(host);
+            shown = Show(host);
             Assert.Contains("gui: Complete all levels | Editor | Reset current profile | Reset all profiles", shown);
             Assert.DoesNotContain("AttentionIcon", shown);
 
@@ -272,7 +275,9 @@ namespace Tests
             Assert.Equal(660, Data(host).ProfileManager.CurrentProfile.Money);
             Assert.DoesNotContain("AttentionIcon", Show(host, "gui Reset current profile"));
             Assert.Equal("Ann", Data(host).ProfileManager.CurrentProfile.PlayerName);
-            Assert.Contains(NameInput, Show(host, "gui Reset all profiles"));
+            shown = Show(host, "gui Reset all profiles");
+            Assert.Contains(NameInput, shown);
+            Assert.DoesNotContain("MainPanelGui", shown);
 
             host = StartWithProfile("devtester");
             Assert.Contains("gui: Editor | Reset purchase | Complete all levels", Show(host));

@@ -129,7 +129,14 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+    // One scene, held by the objects Find created: loading it again puts its root objects back hidden, as Find first creates them.
     public static class SceneManager
     {
+        public static void LoadScene(string sceneName)
+        {
+            foreach (var root in GameObject.Roots)
+                if (root.InScene)
+                    root.SetActive(false);
+        }
     }
 }

@@ -18,6 +18,7 @@ namespace UnityEngine
         public static readonly List<GameObject> Roots = new List<GameObject>();
         private readonly List<Component> Components = new List<Component>();
         public readonly Transform transform;
+        internal bool InScene;
 
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -42,7 +43,7 @@ namespace UnityEngine
             var found = Roots.FirstOrDefault(root => root.name == name);
             if (found != null)
                 return found;
-            found = new GameObject(name);
+            found = new GameObject(name) { InScene = true };
             found.SetActive(false);
             return found;
         }

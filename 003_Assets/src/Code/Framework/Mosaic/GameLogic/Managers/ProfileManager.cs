@@ -74,6 +74,8 @@ namespace GameLogic
 
         public void CheatCompleteAll()
         {
+            if (CurrentProfile == null)
+                return;
             foreach (var level in DataBase.LevelTable.Values.Where(level => !CurrentProfile.CompletedLevelList.Contains(level.Index)))
             {
                 CurrentProfile.CompletedLevelList.Add(level.Index);
@@ -83,7 +85,8 @@ namespace GameLogic
 
         public void Reset()
         {
-            CurrentProfileRecord.Profile = new Profile(CurrentProfile.PlayerName);
+            if (CurrentProfile != null)
+                CurrentProfileRecord.Profile = new Profile(CurrentProfile.PlayerName);
         }
     }
 }

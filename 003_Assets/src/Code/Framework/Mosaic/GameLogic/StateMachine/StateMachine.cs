@@ -1,5 +1,6 @@
 using System;
 using DataBaseLib;
+using UnityEngine.SceneManagement;
 
 namespace GameLogic
 {
@@ -24,6 +25,7 @@ namespace GameLogic
 
         private void SetMainMenuState()
         {
+            SceneManager.LoadScene(MainMenuStateName);
             CurrentState = new MainMenuState(StateMachineData, this);
             CurrentStateName = MainMenuStateName;
             CurrentState.RefreshLocalization();
