@@ -130,9 +130,12 @@ namespace Tests
             var saved = LocalizationHelper.LoadFromXml(new SystemResourceLoader(folder), "saved.xml", dataBase);
             Assert.Equal(new[] { 27, 28 }, saved.Keys);
             Assert.Equal("Help", saved[28].LocalizedTextTable.Text[Language.EnIos]);
+            Assert.Equal("Help", saved[28].LocalizedTextTable.Name);
             Assert.Equal(LocalizationHelper.Status.New, saved[28].Status);
 
             dict.ExportChangeset(folder + "changeset.xml");
+            File.Open(folder + "changeset.xml", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            File.Open(folder + "saved.xml", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             var changeset = LocalizationHelper.LoadFromXml(new SystemResourceLoader(folder), "changeset.xml", dataBase);
             Assert.Equal(new[] { 28 }, changeset.Keys);
 
@@ -176,6 +179,10 @@ namespace Tests
             var texts = new Dictionary<int, LocalizedTextTable> { { 5, new LocalizedTextTable() } };
             texts.LoadFromXml("<texts><text id=\"5\" name=\"Hi\"><RuText value=\"Привет\" /><TranslateText value=\"Hi\" /></text></texts>");
             Assert.Equal("Hi", texts[5].GetText());
+            Assert.Equal("Привет", texts[5].RuText);
+            texts[5].TranslateText = null;
+            texts.SaveToXml("texts", "text", loader, "texts.xml");
+            texts.LoadFromXml(loader, "texts.xml");
             Assert.Equal("Привет", texts[5].RuText);
 
             Assert.Throws<KeyNotFoundException>(() => texts.LoadFromXml("<texts><text id=\"6\" name=\"x\" /></texts>"));

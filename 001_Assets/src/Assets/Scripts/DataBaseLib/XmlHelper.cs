@@ -57,7 +57,7 @@ namespace DataBaseLib
                 }
 
                 var paramElem = doc.CreateElement(keyValue.Key);
-                paramElem.SetAttribute(ValueAttribute, keyValue.Value.ToString());
+                paramElem.SetAttribute(ValueAttribute, keyValue.Value);
                 elem.AppendChild(paramElem);
             }
         }

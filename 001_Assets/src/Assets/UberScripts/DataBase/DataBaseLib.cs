@@ -367,8 +367,8 @@ namespace DataBaseLib
             }
 
             var settings = new System.Xml.XmlWriterSettings {Indent = true};
-            var writer = System.Xml.XmlWriter.Create(filePath, settings);
-            doc.Save(writer);
+            using (var writer = System.Xml.XmlWriter.Create(filePath, settings))
+                doc.Save(writer);
         }
 
         private static void CreateElem(System.Xml.XmlDocument doc, System.Xml.XmlNode rootNode, XmlRecord record)
@@ -407,8 +407,8 @@ namespace DataBaseLib
             }
 
             var settings = new System.Xml.XmlWriterSettings { Indent = true };
-            var writer = System.Xml.XmlWriter.Create(filePath, settings);
-            doc.Save(writer);
+            using (var writer = System.Xml.XmlWriter.Create(filePath, settings))
+                doc.Save(writer);
         }
 
         private static XmlRecord LoadXmlRecord(System.Xml.XmlElement textNode, DataBase dataBase)
@@ -426,6 +426,7 @@ namespace DataBaseLib
             {
                 DataBase = dataBase,
                 Id = id,
+                Name = textNode.GetAttribute(NameAttribute),
                 LocalizedTextType = type,
                 Text = new Dictionary<Language, string>()
             };
