@@ -41,6 +41,10 @@ namespace Tests
             value.OnUpdate(1);
             Assert.Equal(10, value.Current);
             Assert.True(done(0));
+            value.MoveToWithConstTime(0, 1, Helper.Trivial);
+            value.MoveToWithConstTime(3, 1, Helper.Trivial, true);
+            value.OnUpdate(0.5f);
+            Assert.Equal(3, value.Current);
             value.MaxValue = 8;
             value.Set(10);
             Assert.Equal(8, value.Current);
@@ -180,7 +184,8 @@ namespace Tests
 
             Assert.Equal(new[] { center }, center.TraverseOrbit(0));
             var orbit = center.TraverseOrbit(2).ToList();
-            Assert.Equal(12, orbit.Count);
+            Assert.Equal(12, orbit.Distinct().Count());
+            Assert.All(orbit, h => Assert.Equal(2, center.GetDistance(h)));
         }
 
         private class Score : ICompare<Score>
@@ -244,6 +249,7 @@ namespace Tests
             Assert.Throws<Exception>(() => (-1).Digit3());
 
             Assert.Equal("dir/sub/file", "dir/sub/file.txt".RemoveExtension());
+            Assert.Equal("dir.v2/file", "dir.v2/file".RemoveExtension());
             Assert.Equal("file.txt", "dir/sub/file.txt".RemovePath());
             Assert.Equal("file.txt", "dir\\file.txt".GetFileName());
             Assert.Equal("dir/sub/", "dir/sub/file.txt".GetPath());

@@ -32,8 +32,7 @@ namespace Utils
 			for (int r = 0; r < radius; r++) {
 				for (int i = 0; i < 6; i++) {
 					T start = cellCoord;
-					for (int tt = 0; tt < i; tt++) start = start.GetDirection(0);
-					for (int tt = 0; tt < GetRoundIndex(6 + i - 2); tt++) start = start.GetDirection(1);
+					for (int tt = 0; tt < radius; tt++) start = start.GetDirection(i);
 					for (int j = 0; j < r; j++) start = start.GetDirection(GetRoundIndex(6 + i - 2));
 					yield return start;
 				}

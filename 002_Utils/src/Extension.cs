@@ -5,7 +5,7 @@ using System.Linq;
 namespace Utils {
 	public static class FilePathHelper {
 		public static string RemoveExtension(this string file) {
-			for (int i = file.Length - 1; i >= 0; i--) {
+			for (int i = file.Length - 1; i >= 0 && file[i] != '/' && file[i] != '\\'; i--) {
 				if (file[i] == '.')
 					return file.Substring(0, i);
 			}
@@ -33,7 +33,7 @@ namespace Utils {
 		public static string GetPath(this string s) {
 			string left;
 			string right;
-			if (!s.SplitRight('/', out left, out right)) {
+			if (!s.SplitRight(new HashSet<char>{'/', '\\'}, out left, out right)) {
 				throw new Exception("Unable to GetPath(). (Empty path)");
 			}
 			return left + "/";

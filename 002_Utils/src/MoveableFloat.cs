@@ -69,6 +69,7 @@ namespace Utils {
 				Current = end;
 				Begin = end;
 				End = end;
+				IsMoving = false;
 				Speed = 0;
 				Func = null;
 				return (elapse) => true;
@@ -135,7 +136,7 @@ namespace Utils {
 		
 		public Helper.ProcessDelegate MoveToWithConstTime(float end, float speed, Func<float, float> func, bool skipProcess = false) {
 			if (skipProcess) {
-				Current = End;
+				Current = end;
 				Begin = end;
 				End = end;
 				IsMoving = false;

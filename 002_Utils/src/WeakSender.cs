@@ -40,7 +40,8 @@ namespace Utils
             foreach (var reference in ReceiverList)
             {
                 var receiver = reference.Target as WeakReceiver<T>;
-                receiver.Add(message);
+                if (receiver != null)
+                    receiver.Add(message);
             }
         }
 

@@ -469,7 +469,7 @@ namespace Utils
 
         public static IEnumerable<Cortege2<T1, T2>> Zip<T1, T2>(this IEnumerable<T1> list1, IEnumerable<T2> list2)
         {
-            var m1 = list2.GetEnumerator();
+            using (var m1 = list2.GetEnumerator())
             using (var m2 = list1.GetEnumerator())
             {
                 while (m2.MoveNext())
