@@ -145,6 +145,10 @@ namespace Tests
             host.Execute("drag SettingsPanelGui/MusicSlider/Button 5000");
             Assert.Equal(1, settings.MusicVolume.Value);
             Assert.Equal(0.5f, settings.SoundVolume.Value, 3);
+
+            var sources = GameObject.Find("SoundManager").GetComponents<AudioSource>().Length;
+            host.Execute("drag SettingsPanelGui/SoundSlider/Button 10");
+            Assert.Equal(sources, GameObject.Find("SoundManager").GetComponents<AudioSource>().Length);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using DataBaseLib;
 using UnityEngine;
 
@@ -47,7 +48,8 @@ namespace GameLogic
 
         public AudioSourceInfo Play(SoundType soundType)
         {
-            var audioSource = GameObject.AddComponent<AudioSource>();
+            var audioSource = GameObject.GetComponents<AudioSource>().FirstOrDefault(source => source != Music && !source.isPlaying)
+                              ?? GameObject.AddComponent<AudioSource>();
             audioSource.clip = Resources.Load<AudioClip>("Sound/" + soundType);
             audioSource.volume = SettingsManager.SoundVolume.Value;
             audioSource.Play();
