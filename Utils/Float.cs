@@ -36,7 +36,7 @@ namespace Utils
 				value = 0;
 			}
 			float diff = value - PrevValue;
-			Changed = diff < -0.01f || diff > Epsilon || !Inited;
+			Changed = diff < -Epsilon || diff > Epsilon || !Inited;
 			Inited = true;
 			if (Changed) {
 				PrevValue = value;

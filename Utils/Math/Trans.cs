@@ -46,9 +46,7 @@ return Shift(trans.Position).Rotate(trans.Rotation);
 
 public Trans Div(Trans trans)
 {
-var a = Rotate(-trans.Rotation);
-var b = a.Shift(trans.Position.Back());
-return b;
+return Rotate(-trans.Rotation).Shift(trans.Position.Back());
 }
 
 /// <summary>

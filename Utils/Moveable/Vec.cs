@@ -62,8 +62,7 @@ Current = End.Get();
 public Helper.ProcessDelegate MoveToWithConstTime(IGetValue<Vec> end,
 float speed, Func<float, float> func)
 {
-var future = Current;
-Begin = future;
+Begin = Current;
 End = end;
 Speed = speed;
 Func = func;
@@ -77,8 +76,7 @@ return !IsMoving;
 
 public Helper.ProcessDelegate MoveByInertia()
 {
-var res = MoveToWithConstTime(History.GetInertiaEnd(), 1f, Helper.Slow);
-return res;
+return MoveToWithConstTime(History.GetInertiaEnd(), 1f, Helper.Slow);
 }
 }
 }

@@ -49,8 +49,7 @@ namespace GameLogic
         {
             Drag = true;
             StartRealPosition = Button.GetGlobalRealPosition();
-            Vector2 mPos2 = GuiHelper.GetMouseRealPosition();
-            MouseRealDelta = StartRealPosition - mPos2;
+            MouseRealDelta = StartRealPosition - GuiHelper.GetMouseRealPosition();
             if (OnDradStartAction != null)
             {
                 OnDradStartAction(SlidePosition);
